@@ -11,6 +11,11 @@ namespace ElleLia.VF.Quest.Presentation
 {
     public partial class QuestPanelController : PanelController
     {
+        #region Private Fields
+        private ISaveProjectManager _saveManager;
+        private IQuestSceneManager _questManager;
+        private PanelElement _container;
+        #endregion
         #region Constructors
         public QuestPanelController(ref PanelControllerBaseData p_baseData) : base(ref p_baseData) { }
         #endregion
