@@ -52,6 +52,12 @@ namespace ElleLia.VF.Quest.Presentation
             _questManager.OnStartQuest -= StartQuestHandler;
             _questManager.OnFinishQuest -= FinishQuestHandler;
 
+            foreach (var quest in _questManager.ActiveQuests)
+            {
+                quest.OnUpdate -= QuestUpdateHandler;
+                quest.OnProcess -= QuestProcessHandler;
+            }
+
             _saveManager.OnSuccessGameplayLoad -= UpdateAllQuests;
 
             base.OnDispose();
