@@ -1,4 +1,3 @@
-
 namespace ElleLia.Core.Quests.Logic
 {
     public class Quest

@@ -1,4 +1,3 @@
-
 namespace ElleLia.VF.Save.Logic
 {
     public interface ISaveProjectManager
