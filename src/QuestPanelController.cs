@@ -19,7 +19,7 @@ namespace ElleLia.VF.Quest.Presentation
         #region Constructors
         public QuestPanelController(ref PanelControllerBaseData p_baseData) : base(ref p_baseData) { }
         #endregion
-        #region Public - Implementattion - PanelController
+        #region Public - Implementation - PanelController
         public override void OnStart()
         {
             // Managers
